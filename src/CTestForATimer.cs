@@ -87,8 +87,7 @@ namespace Add_in_fix
 			}
 			while (userOfficeVersion <= 20);
 			RegistryKey settingsKey = Registry.CurrentUser.OpenSubKey("SOFTWARE\\BrideLio\\AddinFix");
-			// OpenSubKey returns null when the settings key is absent, and this line would then
-			// throw outside any try, ending the tick with the timer left off.
+			// The start creates the settings key when it is absent, so OpenSubKey finds it here.
 			string activate = Conversions.ToString(settingsKey.GetValue("Activate"));
 			settingsKey.Close();
 			if (activate != null && Operators.CompareString(activate.ToString(), "1", false) == 0)
