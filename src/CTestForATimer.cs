@@ -53,16 +53,15 @@ namespace Add_in_fix
 				RegistryKey disabledItemsKey = Registry.LocalMachine.OpenSubKey(disabledItemsPath);
 				if (disabledItemsKey != null)
 				{
-					// DeleteSubKey throws if the key has subkeys; that exception is not caught
-					// here and would end the tick without re-enabling the timer.
-					Registry.LocalMachine.DeleteSubKey(disabledItemsPath);
+					Registry.LocalMachine.DeleteSubKeyTree(disabledItemsPath);
 					My.MyProject.Forms.Form2.Label1.Text = "";
 					My.MyProject.Forms.Form2.Label1.Text = "Outlook disabled a com add-in. Add-in fix re-enabled it. You will however have to restart Outlook";
 					My.MyProject.Forms.Form2.Label1.Refresh();
-					// Form2's own timer closes the pop-up when it fires, so this sets a 15-second
-					// auto-close.
+					// The pop-up shows, and Form2's own timer closes it when it fires, so this sets
+					// a 15-second auto-close.
 					My.MyProject.Forms.Form2.Timer1.Interval = 15000;
-					My.MyProject.Forms.Form2.Enabled = true;
+					My.MyProject.Forms.Form2.Timer1.Enabled = true;
+					My.MyProject.Forms.Form2.Show();
 				}
 				officeVersion = checked(officeVersion + 1);
 			}
@@ -76,12 +75,13 @@ namespace Add_in_fix
 				RegistryKey userDisabledItemsKey = Registry.CurrentUser.OpenSubKey(userDisabledItemsPath);
 				if (userDisabledItemsKey != null)
 				{
-					Registry.CurrentUser.DeleteSubKey(userDisabledItemsPath);
+					Registry.CurrentUser.DeleteSubKeyTree(userDisabledItemsPath);
 					My.MyProject.Forms.Form2.Label1.Text = "";
 					My.MyProject.Forms.Form2.Label1.Text = "Outlook disabled a com add-in. Add-in fix re-enabled it. You will however have to restart Outlook";
 					My.MyProject.Forms.Form2.Label1.Refresh();
 					My.MyProject.Forms.Form2.Timer1.Interval = 15000;
-					My.MyProject.Forms.Form2.Enabled = true;
+					My.MyProject.Forms.Form2.Timer1.Enabled = true;
+					My.MyProject.Forms.Form2.Show();
 				}
 				userOfficeVersion = checked(userOfficeVersion + 1);
 			}

@@ -52,6 +52,34 @@ namespace Add_in_fix.Tests
 		}
 
 		[Fact]
+		public void Sweep_DeletesDisabledItemsUnderBothHivesAndShowsSelfClosingPopup()
+		{
+			SetActivate("0");
+			RegistryKey userKey = Registry.CurrentUser.CreateSubKey("Software\\Microsoft\\Office\\20.0\\Outlook\\Resiliency\\DisabledItems");
+			userKey.SetValue("item", new byte[] { 1 });
+			userKey.CreateSubKey("sub").Close();
+			userKey.Close();
+			Registry.LocalMachine.CreateSubKey("Software\\Microsoft\\Office\\10.0\\Outlook\\Resiliency\\DisabledItems").Close();
+			try
+			{
+				Tick();
+				Assert.Null(Registry.CurrentUser.OpenSubKey("Software\\Microsoft\\Office\\20.0\\Outlook\\Resiliency\\DisabledItems"));
+				Assert.Null(Registry.LocalMachine.OpenSubKey("Software\\Microsoft\\Office\\10.0\\Outlook\\Resiliency\\DisabledItems"));
+				Form2 popup = MyProject.Forms.Form2;
+				Assert.True(popup.Visible);
+				Assert.StartsWith("Outlook disabled a com add-in.", popup.Label1.Text);
+				Assert.True(popup.Timer1.Enabled);
+				Assert.Equal(15000, popup.Timer1.Interval);
+			}
+			finally
+			{
+				MyProject.Forms.Form2.Close();
+				Registry.CurrentUser.DeleteSubKeyTree("Software\\Microsoft\\Office\\20.0", false);
+				Registry.LocalMachine.DeleteSubKeyTree("Software\\Microsoft\\Office\\10.0", false);
+			}
+		}
+
+		[Fact]
 		public void OutlookRepair_WithoutOutlookClearsListsOnlyWhenActivated()
 		{
 			NotifyIcon tray = MyProject.Forms.Form1.notifyIcon1;
@@ -85,6 +113,22 @@ namespace Add_in_fix.Tests
 			{
 				about.Close();
 			}
+		}
+
+		[Fact]
+		public void Popup_ClosesWhenItsTimerFiresAndIsMadeAnewAfterwards()
+		{
+			Form2 popup = MyProject.Forms.Form2;
+			popup.Show();
+			popup.Timer1.Interval = 50;
+			popup.Timer1.Enabled = true;
+			DateTime end = DateTime.Now.AddSeconds(5);
+			while (!popup.IsDisposed && DateTime.Now < end)
+			{
+				Application.DoEvents();
+			}
+			Assert.True(popup.IsDisposed);
+			Assert.NotSame(popup, MyProject.Forms.Form2);
 		}
 	}
 }
