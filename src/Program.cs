@@ -15,6 +15,7 @@ namespace Add_in_fix
 		public static void Main()
 		{
 			Program.CreateSettings();
+			// Making Form1 puts its icon in the tray; the form itself is never shown.
 			Form1 trayIcon = My.MyProject.Forms.Form1;
 			CTestForATimer timer = new CTestForATimer();
 			timer.startTimer();
