@@ -1,4 +1,3 @@
-using System.CodeDom;
 using System.ComponentModel;
 using System.Diagnostics;
 using System.Windows.Forms;
