@@ -53,15 +53,25 @@ namespace Add_in_fix
 				RegistryKey disabledItemsKey = Registry.LocalMachine.OpenSubKey(disabledItemsPath);
 				if (disabledItemsKey != null)
 				{
-					Registry.LocalMachine.DeleteSubKeyTree(disabledItemsPath);
-					My.MyProject.Forms.Form2.Label1.Text = "";
-					My.MyProject.Forms.Form2.Label1.Text = "Outlook disabled a com add-in. Add-in fix re-enabled it. You will however have to restart Outlook";
-					My.MyProject.Forms.Form2.Label1.Refresh();
-					// The pop-up shows, and Form2's own timer closes it when it fires, so this sets
-					// a 15-second auto-close.
-					My.MyProject.Forms.Form2.Timer1.Interval = 15000;
-					My.MyProject.Forms.Form2.Timer1.Enabled = true;
-					My.MyProject.Forms.Form2.Show();
+					// Without administrator rights the machine-wide key cannot be deleted; the tick
+					// then goes on without the pop-up, and the next tick tries again.
+					try
+					{
+						Registry.LocalMachine.DeleteSubKeyTree(disabledItemsPath);
+						My.MyProject.Forms.Form2.Label1.Text = "";
+						My.MyProject.Forms.Form2.Label1.Text = "Outlook disabled a com add-in. Add-in fix re-enabled it. You will however have to restart Outlook";
+						My.MyProject.Forms.Form2.Label1.Refresh();
+						// The pop-up shows, and Form2's own timer closes it when it fires, so this sets
+						// a 15-second auto-close.
+						My.MyProject.Forms.Form2.Timer1.Interval = 15000;
+						My.MyProject.Forms.Form2.Timer1.Enabled = true;
+						My.MyProject.Forms.Form2.Show();
+					}
+					catch (Exception ex)
+					{
+						ProjectData.SetProjectError(ex);
+						ProjectData.ClearProjectError();
+					}
 				}
 				officeVersion = checked(officeVersion + 1);
 			}

@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -76,6 +77,31 @@ namespace Add_in_fix.Tests
 				MyProject.Forms.Form2.Close();
 				Registry.CurrentUser.DeleteSubKeyTree("Software\\Microsoft\\Office\\20.0", false);
 				Registry.LocalMachine.DeleteSubKeyTree("Software\\Microsoft\\Office\\10.0", false);
+			}
+		}
+
+		[Fact]
+		public void Sweep_GoesOnWhenTheMachineWideKeyCannotBeDeleted()
+		{
+			SetActivate("0");
+			Registry.LocalMachine.CreateSubKey("Software\\Microsoft\\Office\\11.0\\Outlook\\Resiliency\\DisabledItems").Close();
+			Registry.CurrentUser.CreateSubKey("Software\\Microsoft\\Office\\12.0\\Outlook\\Resiliency\\DisabledItems").Close();
+			// Mono keeps HKLM in files; an immutable key folder cannot be deleted, as for a user
+			// without administrator rights.
+			string folder = "/etc/mono/registry/LocalMachine/software/microsoft/office/11.0/outlook/resiliency/disableditems";
+			Process.Start("chattr", "+i " + folder).WaitForExit();
+			try
+			{
+				Tick();
+				Assert.NotNull(Registry.LocalMachine.OpenSubKey("Software\\Microsoft\\Office\\11.0\\Outlook\\Resiliency\\DisabledItems"));
+				Assert.Null(Registry.CurrentUser.OpenSubKey("Software\\Microsoft\\Office\\12.0\\Outlook\\Resiliency\\DisabledItems"));
+			}
+			finally
+			{
+				Process.Start("chattr", "-i " + folder).WaitForExit();
+				MyProject.Forms.Form2.Close();
+				Registry.CurrentUser.DeleteSubKeyTree("Software\\Microsoft\\Office\\12.0", false);
+				Registry.LocalMachine.DeleteSubKeyTree("Software\\Microsoft\\Office\\11.0", false);
 			}
 		}
 
