@@ -53,6 +53,7 @@ namespace Add_in_fix
 				RegistryKey disabledItemsKey = Registry.LocalMachine.OpenSubKey(disabledItemsPath);
 				if (disabledItemsKey != null)
 				{
+					disabledItemsKey.Close();
 					// Without administrator rights the machine-wide key cannot be deleted; the tick
 					// then goes on without the pop-up, and the next tick tries again.
 					try
@@ -85,6 +86,7 @@ namespace Add_in_fix
 				RegistryKey userDisabledItemsKey = Registry.CurrentUser.OpenSubKey(userDisabledItemsPath);
 				if (userDisabledItemsKey != null)
 				{
+					userDisabledItemsKey.Close();
 					Registry.CurrentUser.DeleteSubKeyTree(userDisabledItemsPath);
 					My.MyProject.Forms.Form2.Label1.Text = "";
 					My.MyProject.Forms.Form2.Label1.Text = "Outlook disabled a com add-in. Add-in fix re-enabled it. You will however have to restart Outlook";
@@ -198,6 +200,7 @@ namespace Add_in_fix
 										// starts; this value is written only when the per-user
 										// Addins key for the ProgID already exists.
 										addinKey.SetValue("LoadBehavior", 3, RegistryValueKind.DWord);
+										addinKey.Close();
 										switchedOn = checked(switchedOn + 1);
 										Module1.stuffwedontchekagain.Add(progId);
 									}
