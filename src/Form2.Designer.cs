@@ -52,21 +52,13 @@ namespace Add_in_fix
 			this.Label1 = new Label();
 			this.Timer1 = new Timer(this.components);
 			this.SuspendLayout();
-			Label label = this.Label1;
-			Point point = new Point(12, 9);
-			label.Location = point;
+			this.Label1.Location = new Point(12, 9);
 			this.Label1.Name = "Label1";
-			Label label2 = this.Label1;
-			Size size = new Size(268, 366);
-			label2.Size = size;
+			this.Label1.Size = new Size(268, 366);
 			this.Label1.TabIndex = 0;
-			Form form = this;
-			SizeF sizeF = new SizeF(6f, 13f);
-			form.AutoScaleDimensions = sizeF;
+			this.AutoScaleDimensions = new SizeF(6f, 13f);
 			this.AutoScaleMode = AutoScaleMode.Font;
-			Form form2 = this;
-			size = new Size(292, 395);
-			form2.ClientSize = size;
+			this.ClientSize = new Size(292, 395);
 			this.Controls.Add(this.Label1);
 			this.Icon = (Icon)resources.GetObject("$this.Icon");
 			this.Name = "Form2";
@@ -122,12 +114,7 @@ namespace Add_in_fix
 		{
 			int x = checked(Screen.PrimaryScreen.WorkingArea.Width - 400);
 			int y = checked(Screen.PrimaryScreen.WorkingArea.Height - 270);
-			Form form = this;
-			checked
-			{
-				Point location = new Point(x, y);
-				form.Location = location;
-			}
+			this.Location = new Point(x, y);
 		}
 	}
 }
