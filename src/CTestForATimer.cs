@@ -102,7 +102,7 @@ namespace Add_in_fix
 			// The start creates the settings key when it is absent, so OpenSubKey finds it here.
 			string activate = Conversions.ToString(settingsKey.GetValue("Activate"));
 			settingsKey.Close();
-			if (activate != null && Operators.CompareString(activate.ToString(), "1", false) == 0)
+			if (activate != null && Operators.CompareString(activate, "1", false) == 0)
 			{
 				int switchedOn = 0;
 				try
@@ -116,8 +116,7 @@ namespace Add_in_fix
 					skip = true;
 					My.MyProject.Forms.Form1.notifyIcon1.Text = "Add-in-Fix (monitoring Outlook)";
 					int i = 1;
-					string addinList = "";
-					addinList = "detected Outlook com Add-ins\r\n";
+					string addinList = "detected Outlook com Add-ins\r\n";
 					My.MyProject.Forms.AboutBox1.Label2.Refresh();
 					// COM collections here are 1-based, so the loop runs while i differs from
 					// Count + 1; with 3 add-ins, i takes 1, 2 and 3.
@@ -125,14 +124,13 @@ namespace Add_in_fix
 					{
 						string listSoFar = addinList + "\r\n";
 						object comAddIns = RuntimeHelpers.GetObjectValue(NewLateBinding.LateGet(outlook, null, "comaddins", new object[0], null, null, null));
-						string itemName = "item";
 						object[] itemArgs = new object[1];
 						itemArgs[0] = i;
 						bool[] copyBack = new bool[1];
 						copyBack[0] = true;
 						// The copy-back flag lets a late-bound ByRef argument be written back into
 						// i; the index is then restored from itemArgs when the flag is still set.
-						object addin = RuntimeHelpers.GetObjectValue(NewLateBinding.LateGet(comAddIns, null, itemName, itemArgs, null, null, copyBack));
+						object addin = RuntimeHelpers.GetObjectValue(NewLateBinding.LateGet(comAddIns, null, "item", itemArgs, null, null, copyBack));
 						if (copyBack[0])
 						{
 							i = Conversions.ToInteger(itemArgs[0]);
@@ -146,12 +144,11 @@ namespace Add_in_fix
 					while (Operators.ConditionalCompareObjectNotEqual(i, Operators.AddObject(NewLateBinding.LateGet(NewLateBinding.LateGet(outlook, null, "COMAddIns", new object[0], null, null, null), null, "Count", new object[0], null, null, null), 1), false))
 					{
 						object comAddIns = RuntimeHelpers.GetObjectValue(NewLateBinding.LateGet(outlook, null, "COMAddIns", new object[0], null, null, null));
-						string itemName = "Item";
 						object[] itemArgs = new object[1];
 						itemArgs[0] = i;
 						bool[] copyBack = new bool[1];
 						copyBack[0] = true;
-						object addin = RuntimeHelpers.GetObjectValue(NewLateBinding.LateGet(comAddIns, null, itemName, itemArgs, null, null, copyBack));
+						object addin = RuntimeHelpers.GetObjectValue(NewLateBinding.LateGet(comAddIns, null, "Item", itemArgs, null, null, copyBack));
 						if (copyBack[0])
 						{
 							i = Conversions.ToInteger(itemArgs[0]);
@@ -160,19 +157,17 @@ namespace Add_in_fix
 						// ones are left alone.
 						if (Operators.ConditionalCompareObjectEqual(NewLateBinding.LateGet(addin, null, "Connect", new object[0], null, null, null), false, false))
 						{
-							string progId = "";
 							object disabledAddIns = RuntimeHelpers.GetObjectValue(NewLateBinding.LateGet(outlook, null, "COMAddIns", new object[0], null, null, null));
-							string disabledItemName = "Item";
 							object[] disabledArgs = new object[1];
 							disabledArgs[0] = i;
 							bool[] disabledCopyBack = new bool[1];
 							disabledCopyBack[0] = true;
-							object disabledAddin = RuntimeHelpers.GetObjectValue(NewLateBinding.LateGet(disabledAddIns, null, disabledItemName, disabledArgs, null, null, disabledCopyBack));
+							object disabledAddin = RuntimeHelpers.GetObjectValue(NewLateBinding.LateGet(disabledAddIns, null, "Item", disabledArgs, null, null, disabledCopyBack));
 							if (disabledCopyBack[0])
 							{
 								i = Conversions.ToInteger(disabledArgs[0]);
 							}
-							progId = Conversions.ToString(NewLateBinding.LateGet(disabledAddin, null, "progid", new object[0], null, null, null));
+							string progId = Conversions.ToString(NewLateBinding.LateGet(disabledAddin, null, "progid", new object[0], null, null, null));
 							string outlookVersion = Strings.Left(Conversions.ToString(NewLateBinding.LateGet(outlook, null, "version", new object[0], null, null, null)), 4);
 							string addinKeyPath = "Software\\Microsoft\\Office\\Outlook\\Addins\\" + progId;
 							try
@@ -182,7 +177,6 @@ namespace Add_in_fix
 								// The list is searched by a linear scan, so a ProgID already
 								// written to LoadBehavior is not written again on later ticks.
 								int last = checked(Module1.stuffwedontchekagain.Count - 1);
-								j = 0;
 								while (j <= last)
 								{
 									if (Operators.ConditionalCompareObjectEqual(Module1.stuffwedontchekagain[j], progId, false))
@@ -237,7 +231,6 @@ namespace Add_in_fix
 									int j = 0;
 									bool alreadyConnected = false;
 									int last = Module1.stuffwedontchekagain2.Count - 1;
-									j = 0;
 									while (j <= last)
 									{
 										if (Operators.ConditionalCompareObjectEqual(Module1.stuffwedontchekagain2[j], progId, false))
@@ -252,22 +245,20 @@ namespace Add_in_fix
 									if (!alreadyConnected)
 									{
 										object connectAddIns = RuntimeHelpers.GetObjectValue(NewLateBinding.LateGet(outlook, null, "COMAddIns", new object[0], null, null, null));
-										string connectItemName = "Item";
 										object[] connectArgs = new object[1];
 										connectArgs[0] = i;
 										bool[] connectCopyBack = new bool[1];
 										connectCopyBack[0] = true;
-										object connectAddin = RuntimeHelpers.GetObjectValue(NewLateBinding.LateGet(connectAddIns, null, connectItemName, connectArgs, null, null, connectCopyBack));
+										object connectAddin = RuntimeHelpers.GetObjectValue(NewLateBinding.LateGet(connectAddIns, null, "Item", connectArgs, null, null, connectCopyBack));
 										if (connectCopyBack[0])
 										{
 											i = Conversions.ToInteger(connectArgs[0]);
 										}
-										string connectName = "Connect";
 										object[] connectValue = new object[1];
 										connectValue[0] = true;
 										// Setting Connect to true asks Outlook to load the add-in
 										// now without a restart.
-										NewLateBinding.LateSetComplex(connectAddin, null, connectName, connectValue, null, null, false, true);
+										NewLateBinding.LateSetComplex(connectAddin, null, "Connect", connectValue, null, null, false, true);
 										switchedOn++;
 										Module1.stuffwedontchekagain2.Add(progId);
 									}
