@@ -11,7 +11,7 @@ using Xunit;
 
 namespace Add_in_fix.Tests
 {
-	public class JobTests : IDisposable
+	public class AddinFixTests : IDisposable
 	{
 		private const string SettingsPath = "SOFTWARE\\BrideLio\\AddinFix";
 
